@@ -38,7 +38,7 @@ namespace TaltaTix
 
             file_process_log insFileProcessLog;
 
-            if (!parserOutGoing.Load(strLogLocationIN + "\\" + strCSName + "_OutGoing_Config.xml", out strResult))
+            if (!parserOutGoing.Load(System.IO.Path.Combine(strLogLocationIN, strCSName + "_OutGoing_Config.xml"), out strResult))
             {
                 strResMsg = "The XML Configuration was not loadded!";
                 return -1;
