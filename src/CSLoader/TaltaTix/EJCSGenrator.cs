@@ -14,7 +14,7 @@ namespace TaltaTix
         {
             string strDecryptL1 = DecryptLibrary.DecryptLibrary.DecryptData(strEncryptedString);
 
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(strDecryptL1.Length);
 
             rijndael_decrypt(strDecryptL1, sb);
             strDecryptL1 = sb.ToString();
@@ -78,8 +78,8 @@ namespace TaltaTix
                 {
                     SetTimeZone(DBName, strLogLocationIN, parserOutGoing.CardScheme);
                     insFileProcessLog = new file_process_log();
-                    insFileProcessLog.FILE_ID = "EIF_" + strProcDate;
-                    insFileProcessLog.FILE_NAME = "Diners_OutGoing_" + strProcDate;
+                    insFileProcessLog.FILE_ID = "EIF_" + strCSName + "_" + strProcDate;
+                    insFileProcessLog.FILE_NAME = strCSName + "_OutGoing_" + strProcDate;
                     insFileProcessLog.FILE_NUMBER = csFileJobProcessor.GetNextFileID();
                     insFileProcessLog.FILE_TYPE = "EIF";
                     parserOutGoing.CardScheme = strCSName;
