@@ -8,18 +8,17 @@ namespace TaltaTix
     public partial class EJCSGenrator
     {
         [System.Runtime.InteropServices.DllImport("EncDecDLL.dll", EntryPoint = "rijndael_decrypt")]
-        private static extern void rijndael_decrypt(string src, System.Text.StringBuilder string_filled_in_dll);
+        private static extern void rijndael_decrypt(string src, StringBuilder string_filled_in_dll);
 
         private static string decryptConnectionString(string strEncryptedString)
         {
             string strDecryptL1 = DecryptLibrary.DecryptLibrary.DecryptData(strEncryptedString);
 
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(strDecryptL1.Length);
+            StringBuilder sb = new StringBuilder(strDecryptL1.Length);
 
             rijndael_decrypt(strDecryptL1, sb);
-            strDecryptL1 = sb.ToString();
 
-            return strDecryptL1;
+            return sb.ToString();
         }
 
 
