@@ -55,11 +55,11 @@ namespace TaltaTix
             else
             {
 
-                string DBName = "Data Source =" + parserOutGoing.DBName + "; User Id = " + decryptConnectionString(parserOutGoing.DBUser) + " ; Password =" + decryptConnectionString(parserOutGoing.DBPass) + ";";
+                string strConnection = "Data Source =" + parserOutGoing.DBName + "; User Id = " + decryptConnectionString(parserOutGoing.DBUser) + " ; Password =" + decryptConnectionString(parserOutGoing.DBPass) + ";";
 
 
 
-                csFileJobProcessor = new CSFileJobProcessor(strLogLocationIN, DBName, parserOutGoing.CardScheme, parserOutGoing.DBDriverODAC);
+                csFileJobProcessor = new CSFileJobProcessor(strLogLocationIN, strConnection, parserOutGoing.CardScheme, parserOutGoing.DBDriverODAC);
 
 
                 if (csFileJobProcessor.CheckIfJobRunning(csFileJobProcessor.GetJobName(parserOutGoing.CardScheme, "Generate")))
@@ -75,7 +75,7 @@ namespace TaltaTix
                 }
                 else
                 {
-                    SetTimeZone(DBName, strLogLocationIN, parserOutGoing.CardScheme);
+                    SetTimeZone(strConnection, strLogLocationIN, parserOutGoing.CardScheme);
                     insFileProcessLog = new file_process_log();
                     insFileProcessLog.FILE_ID = "EIF_" + strCSName + "_" + strProcDate;
                     insFileProcessLog.FILE_NAME = strCSName + "_OutGoing_" + strProcDate;
@@ -108,7 +108,7 @@ namespace TaltaTix
                         return -10;
 
                     }
-                    else if ((strRecordsToWrite = parserOutGoing.prepareRecordsToWrite(strLogLocationIN, DBName, parserOutGoing.CardScheme, ref insFileProcessLog.NUM_RECORDS)) == null)
+                    else if ((strRecordsToWrite = parserOutGoing.prepareRecordsToWrite(strLogLocationIN, strConnection, parserOutGoing.CardScheme, ref insFileProcessLog.NUM_RECORDS)) == null)
                     {
                         strResMsg = "Exception in Generating OutGoing Data, Abnormal Exit!";
                         if (!csFileJobProcessor.EndApplicationJob(strResMsg, csFileJobProcessor.GetJobName(parserOutGoing.CardScheme, "Generate")))
